@@ -10,7 +10,7 @@ using SWMedia = System.Windows.Media;
 using System.Drawing;
 using System.Drawing.Text;
 using System.Drawing.Imaging;
-using CustomControls;
+using System.Windows.Forms.CustomControls;
 
 
 namespace System.Windows.Forms

@@ -8,7 +8,7 @@
 using System.Windows;
 using SWControls = System.Windows.Controls;
 using SWMedia = System.Windows.Media;
-using CustomControls;
+using System.Windows.Forms.CustomControls;
 
 namespace System.Windows.Forms
 {

@@ -1,0 +1,11 @@
+namespace System.Windows.Forms
+{
+  /// <summary>
+  /// Specifies the border style of a control.
+  /// </summary>
+  public enum BorderStyle
+  {
+    None,
+    FixedSingle
+  }
+}
