@@ -10,6 +10,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using SWControls = System.Windows.Controls;
+using Color = System.Drawing.Color;
 
 namespace System.Windows.Forms
 {
@@ -206,7 +207,7 @@ namespace System.Windows.Forms
       var target = new RenderTargetBitmap(width, height, dpi, dpi, PixelFormats.Pbgra32);
       target.Render(visual);
 
-      using (var rendered = new Bitmap(width, height, PixelFormat.Format32bppPArgb))
+      using (var rendered = new Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format32bppPArgb))
       {
         BitmapData data = rendered.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, rendered.PixelFormat);
         target.CopyPixels(new Int32Rect(0, 0, width, height), data.Scan0, data.Stride * height, data.Stride);
