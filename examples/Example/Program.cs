@@ -56,7 +56,9 @@ namespace Example
       form.Controls.Add(scrollBar);
       form.FormClosing += (s, e) => Console.WriteLine($"Closing: {e.CloseReason}");
 
-      app.Run(form.window);
+      // Show places the window and raises Load; Run then turns the loop until the form closes.
+      form.Show();
+      app.Run();
     }
   }
 }
