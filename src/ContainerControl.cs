@@ -22,6 +22,7 @@ namespace System.Windows.Forms
   {
     #region Fields
     Padding padding;
+    SWControls.ContentControl contentControl;
     #endregion
     #region Properties
     /// <summary>
@@ -65,7 +66,7 @@ namespace System.Windows.Forms
           // The scroll viewer joins the visual tree only here, so VerticalScrollBarVisibility has
           // no visible effect until AutoScroll has been set to true.
           scrollViewer.Content = container;
-          (control as SWControls.ContentControl).Content = scrollViewer;
+          contentControl.Content = scrollViewer;
           // Every scroll change becomes an EndScroll event with a new value of 0; the actual
           // offset is not passed on.
           scrollViewer.ScrollChanged += (s, e) => OnScroll(new ScrollEventArgs(ScrollEventType.EndScroll, 0));
@@ -175,6 +176,7 @@ namespace System.Windows.Forms
     protected void SetContentControl(SWControls.Control control, SWControls.ContentControl contentControl, SWControls.Panel container)
     {
       this.container = container;
+      this.contentControl = contentControl;
       // Fixed to left-to-right so the children keep their positions whatever flow direction
       // surrounds them.
       container.FlowDirection = Windows.FlowDirection.LeftToRight;

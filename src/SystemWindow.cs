@@ -1,10 +1,10 @@
 /*
- * The plain Form window: a WPF Window with the system caption and borders. The border style and
- * the box buttons are mapped onto WindowStyle and ResizeMode; WPF offers no way to show a maximize
- * button without a minimize one, or to hide the caption icon, so MaximizeBox needs a resizable
- * style and ShowIcon is only kept.
+ * The plain Form window: a WPF Window with the system caption and borders. The border style is
+ * mapped onto WindowStyle and ResizeMode; once the window has its handle, the box buttons that are
+ * not wanted are cleared from its style and ShowIcon hides or shows the caption icon.
  */
 using SWControls = System.Windows.Controls;
+using System.Windows.Interop;
 
 namespace System.Windows.Forms
 {
@@ -13,6 +13,8 @@ namespace System.Windows.Forms
     private FormBorderStyle formBorderStyle = FormBorderStyle.Sizable;
     private bool maximizeBox = true;
     private bool minimizeBox = true;
+    private bool showIcon = true;
+    private IntPtr hiddenIcon;
 
     public SWControls.ContentControl ContentControl { get; } = new SWControls.ContentControl();
 
@@ -48,7 +50,11 @@ namespace System.Windows.Forms
       set { minimizeBox = value; UpdateStyle(); }
     }
 
-    public bool ShowIcon { get; set; } = true;
+    public bool ShowIcon
+    {
+      get => showIcon;
+      set { showIcon = value; UpdateStyle(); }
+    }
 
     private void UpdateStyle()
     {
@@ -56,7 +62,16 @@ namespace System.Windows.Forms
       WindowStyle = formBorderStyle == FormBorderStyle.None ? WindowStyle.None :
         formBorderStyle == FormBorderStyle.FixedToolWindow || formBorderStyle == FormBorderStyle.SizableToolWindow ? WindowStyle.ToolWindow :
         WindowStyle.SingleBorderWindow;
-      ResizeMode = sizable && maximizeBox ? ResizeMode.CanResize : minimizeBox ? ResizeMode.CanMinimize : ResizeMode.NoResize;
+      ResizeMode = sizable ? ResizeMode.CanResize : ResizeMode.CanMinimize;
+      IntPtr hwnd = new WindowInteropHelper(this).Handle;
+      if (hwnd != IntPtr.Zero)
+        NativeMethods.SetCaptionButtons(hwnd, maximizeBox, minimizeBox, showIcon, ref hiddenIcon);
+    }
+
+    protected override void OnSourceInitialized(EventArgs e)
+    {
+      base.OnSourceInitialized(e);
+      UpdateStyle();
     }
 
     public SystemWindow()

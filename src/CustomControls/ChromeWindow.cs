@@ -16,6 +16,7 @@ namespace System.Windows.Forms.CustomControls
   {
     private const double CaptionHeight = 30;
     private readonly DockPanel titleBar = new DockPanel { Height = CaptionHeight };
+    private readonly DockPanel layout = new DockPanel();
     private readonly Image icon = new Image { Width = 16, Height = 16, Margin = new Thickness(7, 0, 7, 0) };
     private readonly Button minimizeButton;
     private readonly Button maximizeButton;
@@ -32,9 +33,9 @@ namespace System.Windows.Forms.CustomControls
       get
       {
         double scale = Helper.GetDpiScale(this);
-        double border = BorderThickness.Left + BorderThickness.Right;
+        double border = BorderThickness.Left + BorderThickness.Right + layout.Margin.Left + layout.Margin.Right;
         double caption = titleBar.Visibility == Visibility.Visible ? CaptionHeight : 0;
-        return new Drawing.Size((int)(border * scale), (int)((caption + BorderThickness.Top + BorderThickness.Bottom) * scale));
+        return new Drawing.Size((int)(border * scale), (int)((caption + BorderThickness.Top + BorderThickness.Bottom + layout.Margin.Top + layout.Margin.Bottom) * scale));
       }
     }
 
@@ -69,9 +70,18 @@ namespace System.Windows.Forms.CustomControls
       chrome.ResizeBorderThickness = sizable ? SystemParameters.WindowResizeBorderThickness : new Thickness(0);
       BorderThickness = formBorderStyle == FormBorderStyle.None ? new Thickness(0) : new Thickness(1);
       titleBar.Visibility = formBorderStyle == FormBorderStyle.None ? Visibility.Collapsed : Visibility.Visible;
+      chrome.CaptionHeight = formBorderStyle == FormBorderStyle.None ? 0 : CaptionHeight;
       icon.Visibility = showIcon ? Visibility.Visible : Visibility.Collapsed;
       minimizeButton.Visibility = minimizeBox ? Visibility.Visible : Visibility.Collapsed;
       maximizeButton.Visibility = maximizeBox && sizable ? Visibility.Visible : Visibility.Collapsed;
+    }
+
+    protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
+    {
+      base.OnPropertyChanged(e);
+      // Windows places a maximized window of this kind with its resize frame off the screen.
+      if (e.Property == WindowStateProperty)
+        layout.Margin = WindowState == WindowState.Maximized ? SystemParameters.WindowResizeBorderThickness : new Thickness(0);
     }
 
     private Button AddCaptionButton(string glyph, Action click)
@@ -101,7 +111,6 @@ namespace System.Windows.Forms.CustomControls
       title.SetBinding(TextBlock.TextProperty, new Binding(nameof(Title)) { Source = this });
       titleBar.Children.Add(title);
 
-      var layout = new DockPanel();
       DockPanel.SetDock(titleBar, Dock.Top);
       layout.Children.Add(titleBar);
       layout.Children.Add(ContentControl);
