@@ -952,8 +952,20 @@ namespace System.Windows.Forms
             // keyboard focus; OnGotFocus raises both GotFocus and Enter.
             control.GotKeyboardFocus += (sender, e) => OnGotFocus(e);
             control.LostFocus += (sender, e) => OnLostFocus(e);
+            // MouseHover is raised once per entry, when the mouse has rested inside for the hover
+            // time: moves restart the wait, and a button press or leaving ends it.
+            var hoverTimer = new System.Windows.Threading.DispatcherTimer { Interval = SystemParameters.MouseHoverTime };
+            bool hoverPending = false;
+            hoverTimer.Tick += (sender, e) =>
+            {
+                hoverTimer.Stop();
+                hoverPending = false;
+                OnMouseHover(EventArgs.Empty);
+            };
             control.MouseDown += (sender, e) =>
             {
+                hoverPending = false;
+                hoverTimer.Stop();
                 // Capturing the mouse keeps MouseMove and MouseUp coming to this element while the
                 // button is held outside its bounds; the MouseUp handler releases it.
                 control.CaptureMouse();
@@ -974,6 +986,11 @@ namespace System.Windows.Forms
             };
             control.MouseMove += (sender, e) =>
             {
+                if (hoverPending)
+                {
+                    hoverTimer.Stop();
+                    hoverTimer.Start();
+                }
                 e.Handled = true;
                 OnMouseMove(Helper.GetMouseEventArgs(control, e));
             };
@@ -1004,8 +1021,18 @@ namespace System.Windows.Forms
             // produces Click, while MouseClick above is raised for any button on its first press.
             control.MouseLeftButtonUp += (sender, e) => OnClick(e);
             control.MouseWheel += (sender, e) => OnMouseWheel(Helper.GetMouseEventArgs(control, e));
-            control.MouseEnter += (sender, e) => OnMouseEnter(e);
-            control.MouseLeave += (sender, e) => OnMouseLeave(e);
+            control.MouseEnter += (sender, e) =>
+            {
+                hoverPending = true;
+                hoverTimer.Start();
+                OnMouseEnter(e);
+            };
+            control.MouseLeave += (sender, e) =>
+            {
+                hoverPending = false;
+                hoverTimer.Stop();
+                OnMouseLeave(e);
+            };
             control.DragEnter += (sender, e) => OnDragEnter(Helper.GetDragEventArgs(control, e));
             control.DragLeave += (sender, e) => OnDragLeave(Helper.GetDragEventArgs(control, e));
             control.DragOver += (sender, e) =>
@@ -1044,6 +1071,13 @@ namespace System.Windows.Forms
             control.PreviewKeyDown += (sender, e) =>
             {
                 KeyEventArgs args = Helper.GetKeyEventArgs(e);
+                // The WPF event tunnels through every ancestor wrapper; only the wrapper nearest
+                // the focused element raises PreviewKeyDown.
+                var focused = e.OriginalSource as DependencyObject;
+                while (focused != null && !(focused is FrameworkElement fe && fe.Tag is Control))
+                    focused = focused is System.Windows.Media.Visual ? System.Windows.Media.VisualTreeHelper.GetParent(focused) : LogicalTreeHelper.GetParent(focused);
+                if ((focused as FrameworkElement)?.Tag == this)
+                    OnPreviewKeyDown(new PreviewKeyDownEventArgs(args.KeyData));
                 // ProcessDialogKey runs in the tunnelling preview phase; when it returns true the
                 // key is marked handled, and WPF then skips the KeyDown handler above, which does
                 // not listen for handled events.
@@ -1507,6 +1541,15 @@ namespace System.Windows.Forms
         protected virtual void OnMouseLeave(EventArgs e)
         {
             MouseLeave?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Invokes MouseHover event handler.
+        /// </summary>
+        /// <param name="e">event arguments.</param>
+        protected virtual void OnMouseHover(EventArgs e)
+        {
+            MouseHover?.Invoke(this, e);
         }
 
         /// <summary>
@@ -2224,6 +2267,8 @@ namespace System.Windows.Forms
         /// </summary>
         public void PerformLayout()
         {
+            UpdateLayout();
+            OnLayout();
         }
 
         /// <summary>

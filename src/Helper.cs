@@ -1,7 +1,7 @@
 /*
  * Converts between System.Drawing and WPF values for the control wrappers. Sizes in pixels are
  * device-independent units times the element's DPI scale; fonts follow the same rule, so a Font's
- * pixel size is the WPF FontSize times the scale.
+ * pixel size, ScreenDpi/72 pixels a point, is the WPF FontSize times the scale.
  */
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -69,7 +69,7 @@ namespace System.Windows.Forms
         style |= System.Drawing.FontStyle.Bold;
       if (control.FontStyle == FontStyles.Italic)
         style |= System.Drawing.FontStyle.Italic;
-      return new Font(control.FontFamily.Source, (float)(control.FontSize * 72 / 96 * GetDpiScale(control)), style, GraphicsUnit.Point);
+      return new Font(control.FontFamily.Source, (float)(control.FontSize * 72 / ScreenDpi * GetDpiScale(control)), style, GraphicsUnit.Point);
     }
 
     public static void SetFont(SWControls.Control control, Font font)
@@ -84,17 +84,17 @@ namespace System.Windows.Forms
     public static void SetFont(SWControls.Control control, double dpiScale, Font font)
     {
       control.FontFamily = new System.Windows.Media.FontFamily(font.Name);
-      control.FontSize = font.SizeInPoints * 96 / 72 / dpiScale;
+      control.FontSize = font.SizeInPoints * ScreenDpi / 72 / dpiScale;
       control.FontWeight = font.Bold ? FontWeights.Bold : FontWeights.Normal;
       control.FontStyle = font.Italic ? FontStyles.Italic : FontStyles.Normal;
     }
 
     /// <summary>
-    /// A brush that is not a solid colour, or none, reads as Transparent.
+    /// A brush that is not a solid colour, or none, or whose alpha is 0, reads as Transparent.
     /// </summary>
     public static Color GetColor(System.Windows.Media.Brush brush)
     {
-      if (brush is SolidColorBrush solid)
+      if (brush is SolidColorBrush solid && solid.Color.A != 0)
         return Color.FromArgb(solid.Color.A, solid.Color.R, solid.Color.G, solid.Color.B);
       return Color.Transparent;
     }

@@ -39,8 +39,9 @@ namespace System.Windows.Forms
         pendingDy += dy;
         return;
       }
-      // The owner's size fields still hold the old size, so the dock area grows by the delta.
-      Layout(dx, dy, dx, dy);
+      // The owner's size fields still hold the old size, so the dock area grows by the delta. An
+      // owner that had no width or height yet, such as a form before its first size, anchors nothing.
+      Layout(owner.Width == 0 ? 0 : dx, owner.Height == 0 ? 0 : dy, dx, dy);
     }
 
     public void SuspendLayout()
@@ -62,9 +63,10 @@ namespace System.Windows.Forms
       bool run = pending && performLayout;
       pending = false;
       pendingDx = pendingDy = 0;
-      // By now the owner has its new size, so only the anchors take the summed delta.
+      // By now the owner has its new size, so only the anchors take the summed delta, unless the
+      // owner's size before it was 0.
       if (run)
-        Layout(dx, dy, 0, 0);
+        Layout(owner.Width == dx ? 0 : dx, owner.Height == dy ? 0 : dy, 0, 0);
     }
 
     private void Layout(int dx, int dy, int growX, int growY)
