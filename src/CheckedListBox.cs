@@ -409,10 +409,11 @@ namespace System.Windows.Forms
           {
             // ItemCheck is raised before the field changes. The event arguments carry the new and
             // old state while the item still holds the old one, so caches rebuilt by a handler
-            // reflect the old state. The template's CheckBox binds IsChecked two-way by default,
-            // so user clicks also arrive here.
+            // reflect the old state and are dropped again once the new state is stored. The
+            // template's CheckBox binds IsChecked two-way by default, so user clicks also arrive here.
             owner.OnItemCheck(new ItemCheckEventArgs(owner.Items.IndexOfItem(this), BoolToCheckState(value), BoolToCheckState(isChecked)));
             RaiseAndSetIfChanged(ref isChecked, value);
+            owner.ClearCheckedItems();
           }
         }
       }

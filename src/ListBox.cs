@@ -198,11 +198,11 @@ namespace System.Windows.Forms
     /// <inheritdoc/>
     protected override void OnSelectionChanged(EventArgs e)
     {
-      base.OnSelectionChanged(e);
-      // Scrolls the new selection into view and drops the snapshot, so a reference obtained
-      // earlier keeps its old contents.
-      control.ScrollIntoView(SelectedItem);
+      // Drops the snapshot before the handlers run, so a reference obtained earlier keeps its old
+      // contents, and scrolls the new selection into view.
       selectedIndices = null; // doesn't need to rebuild it now, cause it'll be done on property access if not rebuilt already
+      base.OnSelectionChanged(e);
+      control.ScrollIntoView(SelectedItem);
     }
 
     /// <summary>
@@ -210,7 +210,11 @@ namespace System.Windows.Forms
     /// </summary>
     public void ClearSelected()
     {
-      control.SelectedItems.Clear();
+      // WPF refuses changes to SelectedItems unless the list selects several items.
+      if (control.SelectionMode == System.Windows.Controls.SelectionMode.Single)
+        control.SelectedIndex = -1;
+      else
+        control.SelectedItems.Clear();
     }
 
     /// <summary>
@@ -222,7 +226,14 @@ namespace System.Windows.Forms
     {
       // The index is turned into an item, and the selection is changed by object.
       var item = Items[index];
-      if (selected)
+      if (control.SelectionMode == System.Windows.Controls.SelectionMode.Single)
+      {
+        if (selected)
+          control.SelectedItem = item;
+        else if (Equals(control.SelectedItem, item))
+          control.SelectedItem = null;
+      }
+      else if (selected)
         control.SelectedItems.Add(item);
       else
         control.SelectedItems.Remove(item);
@@ -322,7 +333,7 @@ namespace System.Windows.Forms
       {
         // Selects the item at that index; the change shows up in a newly built collection, not in
         // this one.
-        owner.SelectedItems.Add(owner.Items[index]);
+        owner.SetSelected(index, true);
       }
 
       /// <summary>
@@ -342,7 +353,7 @@ namespace System.Windows.Forms
       /// <param name="index">The zero-based index of the item to add.</param>
       public void Remove(int index)
       {
-        owner.SelectedItems.Remove(owner.Items[index]);
+        owner.SetSelected(index, false);
       }
 
       /// <summary>
@@ -350,7 +361,7 @@ namespace System.Windows.Forms
       /// </summary>
       public void Clear()
       {
-        owner.SelectedItems.Clear();
+        owner.ClearSelected();
       }
 
       /// <summary>

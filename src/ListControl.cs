@@ -82,9 +82,11 @@ namespace System.Windows.Forms
       get { return control.ItemsSource; }
       set
       {
-        // WPF rejects ItemsSource while Items still holds entries, so Items is cleared first; a
-        // value that is not IEnumerable becomes null, which returns the control to its own Items.
-        control.Items.Clear();
+        // WPF rejects ItemsSource while Items still holds entries, so Items is cleared first unless
+        // a data source is already set, when WPF refuses Items.Clear; a value that is not
+        // IEnumerable becomes null, which returns the control to its own Items.
+        if (control.ItemsSource == null)
+          control.Items.Clear();
         control.ItemsSource = value as IEnumerable;
       }
     }

@@ -61,6 +61,7 @@ namespace System.Windows.Forms
     {
       ownerDraw = true;
       ItemTemplate = OwnerDrawItem.Template;
+      HorizontalContentAlignment = HorizontalAlignment.Stretch;
       UpdateParts();
     }
 
@@ -84,8 +85,9 @@ namespace System.Windows.Forms
 
     protected override void OnDropDownOpened(EventArgs e)
     {
+      // The list is never narrower than the box.
       if (DropDownWidth > 0 && (Template.FindName("PART_Popup", this) as Popup)?.Child is FrameworkElement child)
-        child.MinWidth = DropDownWidth;
+        child.MinWidth = Math.Max(DropDownWidth, ActualWidth);
       base.OnDropDownOpened(e);
     }
 

@@ -4,10 +4,12 @@
  * selection; placed straight in a combo box template, as the selection box, it stands for the
  * selected item. Measuring asks the list's MeasureItem for the height in pixels, and rendering
  * hands a System.Drawing Graphics over a bitmap of the item's pixel size to DrawItem, then draws
- * that bitmap.
+ * that bitmap. Its container's selection, or a combo box item's highlight, is bound to a property
+ * that redraws the item when it changes.
  */
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using SWControls = System.Windows.Controls;
@@ -32,6 +34,21 @@ namespace System.Windows.Forms
     /// The item template that owner-draw lists use.
     /// </summary>
     public static DataTemplate Template { get; } = new DataTemplate { VisualTree = new FrameworkElementFactory(typeof(OwnerDrawItem)) };
+
+    private static readonly DependencyProperty SelectedProperty = DependencyProperty.Register("Selected", typeof(bool), typeof(OwnerDrawItem),
+      new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.AffectsRender));
+
+    public OwnerDrawItem()
+    {
+      Loaded += (s, e) =>
+      {
+        DependencyObject node = this;
+        while (node != null && !(node is SWControls.ListBoxItem))
+          node = VisualTreeHelper.GetParent(node);
+        if (node != null)
+          SetBinding(SelectedProperty, new Binding(node is SWControls.ComboBoxItem ? "IsHighlighted" : "IsSelected") { Source = node });
+      };
+    }
 
     private bool FindOwner(out IOwnerDrawList owner, out int index, out bool selected)
     {
