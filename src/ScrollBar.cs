@@ -1,7 +1,8 @@
 /*
  * Base class for scroll bars over a WPF ScrollBar, created vertical here; HScrollBar turns it
- * horizontal. The integer range and step properties are kept in the WPF control's doubles, its
- * Scroll event is raised as Scroll with the same scroll type, and each change of Value as
+ * horizontal. The integer range and step properties are kept in the WPF control's doubles, which
+ * start at Minimum 0, Maximum 100, SmallChange 1 and LargeChange 10 so that Value moves in whole
+ * steps; its Scroll event is raised as Scroll with the same scroll type, and each change of Value as
  * ValueChanged.
  */
 using SWPrimitives = System.Windows.Controls.Primitives;
@@ -102,6 +103,9 @@ namespace System.Windows.Forms
     {
       control = new SWPrimitives.ScrollBar();
       SetControl(control);
+      control.Maximum = 100;
+      control.SmallChange = 1;
+      control.LargeChange = 10;
       control.Scroll += (sender, e) => OnScroll(new ScrollEventArgs((ScrollEventType)e.ScrollEventType, (int)e.NewValue));
       control.ValueChanged += (sender, e) => OnValueChanged(EventArgs.Empty);
     }

@@ -2,7 +2,8 @@
  * Base class for buttons that keep a checked state over a WPF ToggleButton. A derived class hands
  * its toggle button to SetControl; Checked and CheckState read and write the button's IsChecked,
  * where null stands for the indeterminate state. The WPF Checked, Unchecked and Indeterminate
- * events raise CheckStateChanged on every change and CheckedChanged only when Checked changes.
+ * events of the button itself, not those bubbling from an inner button of its template, raise
+ * CheckStateChanged on every change and CheckedChanged only when Checked changes.
  */
 using SWPrimitives = System.Windows.Controls.Primitives;
 
@@ -86,9 +87,14 @@ namespace System.Windows.Forms
       base.SetControl(control);
       toggleButton = control;
       lastChecked = Checked;
-      control.Checked += (sender, e) => OnStateChanged();
-      control.Unchecked += (sender, e) => OnStateChanged();
-      control.Indeterminate += (sender, e) => OnStateChanged();
+      RoutedEventHandler changed = (sender, e) =>
+      {
+        if (e.OriginalSource == control)
+          OnStateChanged();
+      };
+      control.Checked += changed;
+      control.Unchecked += changed;
+      control.Indeterminate += changed;
     }
 
     private void OnStateChanged()

@@ -31,6 +31,8 @@ namespace System.Windows.Forms
     {
       control = new SWControls.MenuItem();
       SetControl(control);
+      // SetControl aligns the element Left; a menu item stretches across the menu.
+      control.HorizontalAlignment = HorizontalAlignment.Stretch;
       control.Click += (s, e) =>
       {
         OnClick(EventArgs.Empty);
