@@ -41,7 +41,7 @@ namespace System.Windows.Forms
       }
       // The owner's size fields still hold the old size, so the dock area grows by the delta. An
       // owner that had no width or height yet, such as a form before its first size, anchors nothing.
-      Layout(owner.Width == 0 ? 0 : dx, owner.Height == 0 ? 0 : dy, dx, dy);
+      Layout(dx == 0 || owner.Width == 0 ? 0 : dx, dy == 0 || owner.Height == 0 ? 0 : dy, dx, dy);
     }
 
     public void SuspendLayout()
@@ -66,7 +66,7 @@ namespace System.Windows.Forms
       // By now the owner has its new size, so only the anchors take the summed delta, unless the
       // owner's size before it was 0.
       if (run)
-        Layout(owner.Width == dx ? 0 : dx, owner.Height == dy ? 0 : dy, 0, 0);
+        Layout(dx == 0 || owner.Width == dx ? 0 : dx, dy == 0 || owner.Height == dy ? 0 : dy, 0, 0);
     }
 
     private void Layout(int dx, int dy, int growX, int growY)
