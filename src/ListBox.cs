@@ -283,7 +283,7 @@ namespace System.Windows.Forms
       control = new OwnerDrawListBox();
       SetControl(control);
       // A live wrapper over the control's selected items, unlike the SelectedIndices snapshot.
-      SelectedItems = new SelectedObjectCollection(control.SelectedItems);
+      SelectedItems = new SelectedObjectCollection(this, control.SelectedItems);
 
       control.DrawItem += (sender, e) => OnDrawItem(e);
       control.MeasureItem += (sender, e) => OnMeasureItem(e);
@@ -396,12 +396,48 @@ namespace System.Windows.Forms
     /// Represents the collection of selected items in a control.
     /// </summary>
     /// <seealso cref="System.Windows.Forms.ObjectCollectionBase" />
-    public class SelectedObjectCollection : ObjectCollectionBase
+    public class SelectedObjectCollection : ObjectCollectionBase, IList
     {
+      /// <summary>
+      /// Changes the selection for Add, Remove and Clear, which WPF's SelectedItems refuses in
+      /// single mode; IList is implemented again so that calls through it come here too.
+      /// </summary>
+      private readonly ListBox owner;
+
       /// <summary>
       /// Wraps the WPF control's SelectedItems list.
       /// </summary>
-      internal SelectedObjectCollection(IList items) : base(items) { }
+      internal SelectedObjectCollection(ListBox owner, IList items) : base(items)
+      {
+        this.owner = owner;
+      }
+
+      /// <summary>
+      /// Selects the item.
+      /// </summary>
+      /// <param name="item">An item of the list box.</param>
+      /// <returns>The position of the item among the selected items.</returns>
+      public new int Add(object item)
+      {
+        owner.SetSelected(owner.Items.IndexOf(item), true);
+        return IndexOf(item);
+      }
+
+      /// <summary>
+      /// Unselects the item; an item that is not in the list box is ignored.
+      /// </summary>
+      /// <param name="item">An item of the list box.</param>
+      public new void Remove(object item)
+      {
+        int index = owner.Items.IndexOf(item);
+        if (index >= 0)
+          owner.SetSelected(index, false);
+      }
+
+      /// <summary>
+      /// Unselects all items.
+      /// </summary>
+      public new void Clear() => owner.ClearSelected();
     }
   }
 }
