@@ -43,8 +43,10 @@ namespace System.Windows.Forms
           // state carries over when the look is swapped.
           control.Template = value == Appearance.Button ? toggleButtonTemplate : checkBoxTemplate;
           // FindName in UpdateControlImage finds the template's "image" element only after the
-          // template has been applied, so this call must follow the swap.
+          // template has been applied, so this call must follow the swap; the stored image is
+          // then pushed to the new template.
           control.ApplyTemplate(); // needed to find the image
+          UpdateControlImage(Helper.GetImage(Image));
         }
       }
     }
