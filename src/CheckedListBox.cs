@@ -240,11 +240,10 @@ namespace System.Windows.Forms
       ///<inheritdoc cref="IList.IndexOf"/>
       public int IndexOf(object obj)
       {
-        // Uses == on object, which is reference equality: a boxed 5 added earlier is not found by
-        // a separately boxed 5.
+        // Compares with Equals, so a boxed 5 added earlier is found by a separately boxed 5.
         for(int i = 0; i < Count; i++)
         {
-          if(this[i] == obj)
+          if(Equals(this[i], obj))
           {
             return i;
           }
