@@ -576,8 +576,11 @@ namespace System.Windows.Forms
             get { return text; }
             set
             {
+                bool changed = text != value;
                 text = value;
                 ResetAutoSizeValue();
+                if (changed)
+                    OnTextChanged(EventArgs.Empty);
             }
         }
 
@@ -1379,19 +1382,26 @@ namespace System.Windows.Forms
                 }
 
                 // Lock must surround every write to the back buffer; AddDirtyRect then marks the
-                // whole area as changed before Unlock hands it back to WPF.
+                // whole area as changed before Unlock hands it back to WPF. Unlock runs even when a
+                // handler throws.
                 writeableBitmap.Lock();
-                using (Graphics graphics = Graphics.FromImage(bitmapBuffer))
+                try
                 {
-                    // Handlers get a clip rectangle covering the whole buffer from origin 0,0, in
-                    // pixels.
-                    PaintEventArgs eh = new PaintEventArgs(graphics, new Rectangle { Width = bitmapBuffer.Width, Height = bitmapBuffer.Height });
-                    OnPaintBackground(eh);
-                    OnPaint(eh);
-                }
+                    using (Graphics graphics = Graphics.FromImage(bitmapBuffer))
+                    {
+                        // Handlers get a clip rectangle covering the whole buffer from origin 0,0, in
+                        // pixels.
+                        PaintEventArgs eh = new PaintEventArgs(graphics, new Rectangle { Width = bitmapBuffer.Width, Height = bitmapBuffer.Height });
+                        OnPaintBackground(eh);
+                        OnPaint(eh);
+                    }
 
-                writeableBitmap.AddDirtyRect(new System.Windows.Int32Rect(0, 0, Width, Height));
-                writeableBitmap.Unlock();
+                    writeableBitmap.AddDirtyRect(new System.Windows.Int32Rect(0, 0, Width, Height));
+                }
+                finally
+                {
+                    writeableBitmap.Unlock();
+                }
 
                 // For right-to-left flow the image is mirrored: x maps to Width / DpiScale - x, so
                 // the leftmost buffer column lands on the right edge.
