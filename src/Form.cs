@@ -88,7 +88,14 @@ namespace System.Windows.Forms
     public override string Text
     {
       get => window.Title;
-      set => window.Title = value;
+      set
+      {
+        if (window.Title != value)
+        {
+          window.Title = value;
+          OnTextChanged(EventArgs.Empty);
+        }
+      }
     }
 
     /// <inheritdoc/>

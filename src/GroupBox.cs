@@ -20,7 +20,18 @@ namespace System.Windows.Forms
     protected CustomControls.GroupBox control { get; }
 
     /// <inheritdoc/>
-    public override string Text { get => control.Header?.ToString(); set => control.Header = value; }
+    public override string Text
+    {
+      get => control.Header?.ToString();
+      set
+      {
+        if (Text != value)
+        {
+          control.Header = value;
+          OnTextChanged(EventArgs.Empty);
+        }
+      }
+    }
 
     /// <summary>
     /// Initializes a new instance of the <see cref="GroupBox"/> class.
