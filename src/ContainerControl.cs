@@ -60,8 +60,8 @@ namespace System.Windows.Forms
         SWControls.ScrollBarVisibility scrollBar = value ? SWControls.ScrollBarVisibility.Auto : SWControls.ScrollBarVisibility.Disabled;
         scrollViewer.HorizontalScrollBarVisibility = scrollViewer.VerticalScrollBarVisibility = scrollBar;
         // Turning the option off only disables the bars; the panel is not moved back out of the
-        // scroll viewer.
-        if (value)
+        // scroll viewer, so it is moved in, and the Scroll handler attached, only once.
+        if (value && scrollViewer.Content == null)
         {
           // The scroll viewer joins the visual tree only here, so VerticalScrollBarVisibility has
           // no visible effect until AutoScroll has been set to true.
