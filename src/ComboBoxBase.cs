@@ -71,9 +71,10 @@ namespace System.Windows.Forms
           comboBox.ComboText = value;
           OnTextChanged(EventArgs.Empty);
         }
-        // The selection follows the text and takes whatever index FindStringExact returns for the
-        // new value.
-        comboBox.SelectedIndex = FindStringExact(value);
+        // The selection follows the text: an item that already shows the new value stays selected,
+        // else it takes whatever index FindStringExact returns.
+        if (comboBox.SelectedIndex == -1 || GetItem(comboBox.SelectedIndex)?.ToString() != value)
+          comboBox.SelectedIndex = FindStringExact(value);
         suppressSelectionChanged = false;
       }
     }
