@@ -90,11 +90,8 @@ namespace System.Windows.Forms
       get => window.Title;
       set
       {
-        if (window.Title != value)
-        {
-          window.Title = value;
-          OnTextChanged(EventArgs.Empty);
-        }
+        window.Title = value;
+        base.Text = value;
       }
     }
 

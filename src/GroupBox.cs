@@ -25,11 +25,8 @@ namespace System.Windows.Forms
       get => control.Header?.ToString();
       set
       {
-        if (Text != value)
-        {
-          control.Header = value;
-          OnTextChanged(EventArgs.Empty);
-        }
+        control.Header = value;
+        base.Text = value;
       }
     }
 
