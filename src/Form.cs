@@ -358,14 +358,14 @@ namespace System.Windows.Forms
       var monitorHandle = NativeMethods.GetCurrentMonitorFromMousePosition();
 
       // get the work area of that monitor
-      var monitorBounds = NativeMethods.WorkAreaBoundsForMointor(monitorHandle);
+      var monitorBounds = NativeMethods.WorkAreaBoundsForMonitor(monitorHandle);
 
       // get the DPI ratio for the monitor
-      var dpi_ratio = (float)NativeMethods.GetDpiForMonitor(monitorHandle) / DeviceDpi;
+      var dpiRatio = (float)NativeMethods.GetDpiForMonitor(monitorHandle) / DeviceDpi;
 
       // calulate the view size on that monitor's DPI.
-      int refWidth = (int)(Width * dpi_ratio);
-      int refHeight = (int)(Height * dpi_ratio);
+      int refWidth = (int)(Width * dpiRatio);
+      int refHeight = (int)(Height * dpiRatio);
 
       // center the view on the monitor
       MoveWindow(

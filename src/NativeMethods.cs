@@ -93,7 +93,7 @@ namespace System.Windows.Forms
       return MonitorFromPoint(point, MONITOR_DEFAULTTONEAREST);
     }
 
-    public static RECT WorkAreaBoundsForMointor(IntPtr monitor)
+    public static RECT WorkAreaBoundsForMonitor(IntPtr monitor)
     {
       var info = new MONITORINFO { cbSize = Marshal.SizeOf(typeof(MONITORINFO)) };
       GetMonitorInfo(monitor, ref info);
