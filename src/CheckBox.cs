@@ -63,9 +63,9 @@ namespace System.Windows.Forms
       // takes no space.
       if(Appearance == Appearance.Button)
       {
-        var image1 = control.Template.FindName("image", control) as SWControls.Image;
-        image1.Source = image;
-        image1.Visibility = image != null ? Visibility.Visible : Visibility.Collapsed;
+        var imageElement = control.Template.FindName("image", control) as SWControls.Image;
+        imageElement.Source = image;
+        imageElement.Visibility = image != null ? Visibility.Visible : Visibility.Collapsed;
       }            
     }
 

@@ -709,7 +709,7 @@ namespace System.Windows.Forms
         /// <summary>
         /// Scales a value by DpiScale in double precision: 10.5 at 1.5 gives 15.75.
         /// </summary>
-        internal float _dpi(float value)
+        internal float ScaleByDpi(float value)
         {
             return (float)((double)value * DpiScale);
         }
@@ -717,7 +717,7 @@ namespace System.Windows.Forms
         /// <summary>
         /// Integer variant that truncates: 15 at 1.25 gives 18.75, returned as 18.
         /// </summary>
-        internal int _dpi(int value)
+        internal int ScaleByDpi(int value)
         {
             return (int)((double)value * DpiScale);
         }
@@ -1391,9 +1391,9 @@ namespace System.Windows.Forms
                     {
                         // Handlers get a clip rectangle covering the whole buffer from origin 0,0, in
                         // pixels.
-                        PaintEventArgs eh = new PaintEventArgs(graphics, new Rectangle { Width = bitmapBuffer.Width, Height = bitmapBuffer.Height });
-                        OnPaintBackground(eh);
-                        OnPaint(eh);
+                        PaintEventArgs args = new PaintEventArgs(graphics, new Rectangle { Width = bitmapBuffer.Width, Height = bitmapBuffer.Height });
+                        OnPaintBackground(args);
+                        OnPaint(args);
                     }
 
                     writeableBitmap.AddDirtyRect(new System.Windows.Int32Rect(0, 0, Width, Height));

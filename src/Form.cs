@@ -651,9 +651,9 @@ namespace System.Windows.Forms
       window.Closing += (sender, e) =>
       {
         isClosing = true;
-        var fe = new FormClosingEventArgs(CloseReason.UserClosing, false);
-        OnFormClosing(fe);
-        e.Cancel = fe.Cancel;
+        var args = new FormClosingEventArgs(CloseReason.UserClosing, false);
+        OnFormClosing(args);
+        e.Cancel = args.Cancel;
         if (e.Cancel)
           DialogResult = DialogResult.None;
         isClosing = false;
