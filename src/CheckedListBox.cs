@@ -512,8 +512,7 @@ namespace System.Windows.Forms
     {
       // The index refers to the WPF list; ItemCheck is raised only when the state actually
       // changes.
-      var item = control.Items[index] as Item;
-      item.SetState(value);
+      (control.Items[index] as Item).SetState(value);
     }
 
     /// <summary>

@@ -711,7 +711,7 @@ namespace System.Windows.Forms
         /// </summary>
         internal float ScaleByDpi(float value)
         {
-            return (float)((double)value * DpiScale);
+            return (float)(value * DpiScale);
         }
 
         /// <summary>
@@ -719,7 +719,7 @@ namespace System.Windows.Forms
         /// </summary>
         internal int ScaleByDpi(int value)
         {
-            return (int)((double)value * DpiScale);
+            return (int)(value * DpiScale);
         }
 
         /// <summary>
@@ -2033,7 +2033,7 @@ namespace System.Windows.Forms
             // ScreenDpi 144 gives sc = 1.5 and a call to Scale(1.5, 1.5).
             if (DeviceDpi != Helper.ScreenDpi)
             {
-                sc = Helper.ScreenDpi * 1.0f / 96;
+                sc = Helper.ScreenDpi / 96f;
                 Scale(sc, sc);
 
                 // The remaining factor is scale.Width divided by that: a requested 3.0 leaves 2.0,

@@ -285,8 +285,7 @@ namespace System.Windows.Forms
         // The focused element of the window's focus scope is mapped back to its wrapper through
         // Tag; this is null when focus is on something that is not a WPF Control or has no wrapper
         // in its Tag.
-        System.Windows.Controls.Control el = FocusManager.GetFocusedElement(window) as System.Windows.Controls.Control;
-        return el?.Tag as Control;
+        return (FocusManager.GetFocusedElement(window) as System.Windows.Controls.Control)?.Tag as Control;
       }
       set
       {
@@ -637,7 +636,7 @@ namespace System.Windows.Forms
     {
       // The static flag is read once per form, so changing UseCustomWindowChrome later affects
       // only forms created afterwards.
-      window = UseCustomWindowChrome ? new CustomControls.ChromeWindow() : (Window)new SystemWindow();
+      window = UseCustomWindowChrome ? new CustomControls.ChromeWindow() : new SystemWindow();
       var content = ((IForm)window).ContentControl;
       SetContentControl(window, content);
       // Reruns layout whenever the content area resizes, so child controls follow window resizes.
