@@ -958,16 +958,13 @@ namespace System.Windows.Forms
             // MouseHover is raised once per entry, when the mouse has rested inside for the hover
             // time: moves restart the wait, and a button press or leaving ends it.
             var hoverTimer = new System.Windows.Threading.DispatcherTimer { Interval = SystemParameters.MouseHoverTime };
-            bool hoverPending = false;
             hoverTimer.Tick += (sender, e) =>
             {
                 hoverTimer.Stop();
-                hoverPending = false;
                 OnMouseHover(EventArgs.Empty);
             };
             control.MouseDown += (sender, e) =>
             {
-                hoverPending = false;
                 hoverTimer.Stop();
                 // Capturing the mouse keeps MouseMove and MouseUp coming to this element while the
                 // button is held outside its bounds; the MouseUp handler releases it.
@@ -989,7 +986,7 @@ namespace System.Windows.Forms
             };
             control.MouseMove += (sender, e) =>
             {
-                if (hoverPending)
+                if (hoverTimer.IsEnabled)
                 {
                     hoverTimer.Stop();
                     hoverTimer.Start();
@@ -1026,13 +1023,11 @@ namespace System.Windows.Forms
             control.MouseWheel += (sender, e) => OnMouseWheel(Helper.GetMouseEventArgs(control, e));
             control.MouseEnter += (sender, e) =>
             {
-                hoverPending = true;
                 hoverTimer.Start();
                 OnMouseEnter(e);
             };
             control.MouseLeave += (sender, e) =>
             {
-                hoverPending = false;
                 hoverTimer.Stop();
                 OnMouseLeave(e);
             };
